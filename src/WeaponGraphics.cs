@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WeaponGraphics : MonoBehaviour{
+
+	public ParticleSystem MuzzleFlash;
+	
+	public GameObject HitEffectPrefab; 
+
+}
