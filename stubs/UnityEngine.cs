@@ -111,9 +111,13 @@ public class Component : Object
 	}
 }
 
-public class MonoBehaviour : Component
+public class Behaviour : Component
 {
 	public bool enabled = true;
+}
+
+public class MonoBehaviour : Behaviour
+{
 	internal bool awoke, started;
 
 	public void StartCoroutine(IEnumerator routine) => Engine.Step(new Engine.Routine { owner = this, body = routine });
