@@ -287,6 +287,7 @@ public static class Engine
 	internal static string loading;
 	static int frame;
 	internal static float time => frame * Time.deltaTime;
+	static bool Due(float when) => when <= time + 1e-4f; // frames add up in float
 	public static string scene { get; private set; }
 	public static GameObject localPlayer; // the one player object that this host runs as local
 
@@ -312,9 +313,9 @@ public static class Engine
 		}
 		foreach (MonoBehaviour m in live.Where(m => m.enabled && m.started && !m.destroyed)) Call(m, "Update");
 		routines.RemoveAll(r => r.owner.destroyed);
-		foreach (Routine r in routines.Where(r => r.frame < frame && r.until <= time + 1e-4f).ToList())
+		foreach (Routine r in routines.Where(r => r.frame < frame && Due(r.until)).ToList())
 			if (routines.Contains(r)) Step(r);
-		foreach (var d in destroying.Where(d => d.when <= time + 1e-4f).ToList())
+		foreach (var d in destroying.Where(d => Due(d.when)).ToList())
 		{
 			destroying.Remove(d);
 			Kill(d.obj);
