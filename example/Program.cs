@@ -94,7 +94,7 @@ public static class Host
 			"HealthbarChanges", Child(ui, "Health").AddComponent<RectTransform>(), "Ammotext", Child(ui, "Ammo").AddComponent<Text>(),
 			"pauseMenu", pauseMenu, "scopedUI", Child(ui, "Scope", false), "scoreboard", scoreboard);
 
-		var weapons = new[] { ("Pistol", 25, 0f, 10, 1f), ("Rifle", 10, 10f, 30, 2f), ("L96_Sniper_Rifle", 100, 0f, 5, 3f), ("Shotgun", 50, 0f, 6, 2f), ("SMG", 8, 15f, 40, 1.5f) }
+		PlayerWeapon[] Weapons() => new[] { ("Pistol", 25, 0f, 10, 1f), ("Rifle", 10, 10f, 30, 2f), ("L96_Sniper_Rifle", 100, 0f, 5, 3f), ("Shotgun", 50, 0f, 6, 2f), ("SMG", 8, 15f, 40, 1.5f) }
 			.Select(w =>
 			{
 				GameObject graphics = Child(prefabs, w.Item1);
@@ -105,24 +105,19 @@ public static class Host
 				return new PlayerWeapon { weaponname = w.Item1, damage = w.Item2, fireRate = w.Item3, max_Bullets = w.Item4, current_Bullets = w.Item4, reloadTime = w.Item5, weaponGraphics = graphics };
 			}).ToArray();
 
-		GameObject me = MakePlayer("Player1", 0f), cam = Child(me, "Camera"), weaponCamera = Child(cam, "WeaponCamera");
-		Engine.localPlayer = me;
-		Wire(me.GetComponent<Player>(), "playerUIPrefab", ui);
-		weaponCamera.AddComponent<Camera>();
-		me.AddComponent<PlayerControler>();
-		Wire(me.AddComponent<WeaponManager>(), "WeaponHolder", Child(cam, "WeaponHolder").transform, "equipableWeapons", weapons);
-		Wire(me.AddComponent<PlayerShoot>(), "cam", cam.AddComponent<Camera>(), "mask", (LayerMask)1);
-		Wire(me.AddComponent<Scoping>(), "cam", cam.GetComponent<Camera>(), "weaponCamera", weaponCamera);
-		for (int i = 2; i <= 4; i++) MakePlayer("Player" + i, 3f * i); // in a line in front of the local camera
-	}
-
-	static GameObject MakePlayer(string name, float z)
-	{
-		var g = new GameObject(name) { tag = "Player" };
-		g.transform.position = new Vector3(0f, 0f, z);
-		g.AddComponent<Collider>();
-		g.AddComponent<Player>();
-		return g;
+		for (int i = 1; i <= 4; i++) // each from the one player prefab; Player1 is this host's, the others in a line in front of its camera
+		{
+			GameObject me = new("Player" + i) { tag = "Player" }, cam = Child(me, "Camera"), weaponCamera = Child(cam, "WeaponCamera");
+			if (i == 1) Engine.localPlayer = me;
+			me.transform.position = new Vector3(0f, 0f, i == 1 ? 0f : 3f * i);
+			me.AddComponent<Collider>();
+			Wire(me.AddComponent<Player>(), "playerUIPrefab", ui);
+			weaponCamera.AddComponent<Camera>();
+			me.AddComponent<PlayerControler>();
+			Wire(me.AddComponent<WeaponManager>(), "WeaponHolder", Child(cam, "WeaponHolder").transform, "equipableWeapons", Weapons());
+			Wire(me.AddComponent<PlayerShoot>(), "cam", cam.AddComponent<Camera>(), "mask", (LayerMask)1);
+			Wire(me.AddComponent<Scoping>(), "cam", cam.GetComponent<Camera>(), "weaponCamera", weaponCamera);
+		}
 	}
 
 	static GameObject Child(GameObject parent, string name, bool active = true)

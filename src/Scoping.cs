@@ -27,6 +27,8 @@ public class Scoping : MonoBehaviour {
         PlayerWeapon _currentWeapon = weaponManager.GetCurrentWeapon();
         if(_currentWeapon.weaponname == "L96_Sniper_Rifle"){
             anim = weaponManager.GetCurrentGraphics().GetComponent<Animator>();
+        }else if(!isscoped){
+            anim = null;    //only the sniper scopes in
         }
         if(anim != null && !weaponManager.isReloading && !player.isdead){
             coroutineStarted = false;

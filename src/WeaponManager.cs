@@ -27,7 +27,7 @@ public class WeaponManager : NetworkBehaviour {
 
 	void Update (){	
 		//called for weapon change everytime
-		if(player.Kills >= previouskills+3 || Input.GetKeyDown(KeyCode.M)){	
+		if(player.Kills >= previouskills+3 || (isLocalPlayer && Input.GetKeyDown(KeyCode.M))){	
 			foreach(Transform child in WeaponHolder){
 				if(child!=null){
 					if(child.name == equipableWeapons[i].weaponname){
@@ -106,6 +106,7 @@ public class WeaponManager : NetworkBehaviour {
 			yield return new WaitForSeconds(currentWeapon.reloadTime);
 		}	
 		currentWeapon.current_Bullets = currentWeapon.max_Bullets;
+		weaponchanged = false;
 		isReloading = false;    
 	}
 	private bool weaponchanged = false;

@@ -212,11 +212,10 @@ public static class Physics
 
 public struct LayerMask
 {
-	static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Weapon" }; // 8: this project's
 	int value;
 	public static implicit operator int(LayerMask mask) => mask.value;
 	public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-	public static int NameToLayer(string layerName) => Array.IndexOf(layers, layerName);
+	public static int NameToLayer(string layerName) => layerName == "Weapon" ? 8 : -1; // this project's one named layer
 }
 
 public struct Vector3

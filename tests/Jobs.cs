@@ -84,6 +84,7 @@ public class Jobs
 	public void MOrThreeKillsEquipTheNextWeaponFilledAtOnce()
 	{
 		Shows(Run("M", ""), "WeaponHolder: Rifle(Clone)", "Ammo: 30");
+		Assert.Null(Host.Find("Player2", "Camera", "WeaponHolder", "Rifle(Clone)"));
 		Assert.False(Host.Find("Player1", "Camera", "WeaponHolder", "Pistol(Clone)").activeSelf);
 		Assert.Equal(LayerMask.NameToLayer("Weapon"), Host.Find("Player1", "Camera", "WeaponHolder", "Rifle(Clone)").layer);
 		Run("M", "");
@@ -144,6 +145,8 @@ public class Jobs
 		Shows(Run("Fire2"), "isScoped = True");
 		Shows(Run("2"), "Camera: 15", "WeaponCamera: hidden", "Scope: shown");
 		Shows(Run("Fire2", "2"), "Camera: 60");
+		Run("M", "");
+		Assert.DoesNotContain("Camera", Run("Fire2", "2"));
 	}
 
 	[Fact]
