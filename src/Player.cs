@@ -29,7 +29,7 @@ public class Player : NetworkBehaviour
         }
     }
 
-    public float SetHealthpct(){
+    public float GetHealthPct(){
         return (float)currentHealth / maxHealth;
     }
 

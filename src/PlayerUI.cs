@@ -37,7 +37,7 @@ public class PlayerUI : MonoBehaviour
     void Update()
     {
         SetFuelAmount(controler.GetThrusterFuelAmount());
-        SetHealthAmount(player.SetHealthpct());
+        SetHealthAmount(player.GetHealthPct());
         SetAmmoAmount(weaponManager.GetCurrentWeapon().current_Bullets);
         if(Input.GetKeyDown(KeyCode.Escape)){
             TogglePauseMenu();

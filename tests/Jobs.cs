@@ -36,7 +36,7 @@ public class Jobs
 	public void Fire1ShootsThePlayerInFrontWithTheWeaponsDamage()
 	{
 		Shows(Run("Fire1"), "MuzzleFlash plays", "HitEffects: 1", "Ammo: 9");
-		Assert.Equal(0.75f, P(2).SetHealthpct());
+		Assert.Equal(0.75f, P(2).GetHealthPct());
 		Assert.DoesNotContain("HitEffects", Run("9"));
 		Shows(Run(""), "HitEffects: 0");
 	}
@@ -55,9 +55,9 @@ public class Jobs
 	public void AnAutomaticWeaponFiresAtItsRateUntilReleaseOrPause()
 	{
 		Run("M", "", "3 Fire1", "3");
-		Assert.Equal(0.7f, P(2).SetHealthpct(), 3);
+		Assert.Equal(0.7f, P(2).GetHealthPct(), 3);
 		Run("Fire1", "Fire1 Escape", "3 Fire1");
-		Assert.Equal(0.5f, P(2).SetHealthpct(), 3);
+		Assert.Equal(0.5f, P(2).GetHealthPct(), 3);
 	}
 
 	[Fact]
@@ -95,13 +95,13 @@ public class Jobs
 	public void APlayerDiesAtZeroHealthAndIsNoLongerDamagedOrHit()
 	{
 		P(2).RpcTakeDamage(60, "Player1");
-		Assert.Equal(0.4f, P(2).SetHealthpct(), 3);
+		Assert.Equal(0.4f, P(2).GetHealthPct(), 3);
 		P(2).RpcTakeDamage(60, "Player1");
 		P(2).RpcTakeDamage(60, "Player1");
 		Assert.True(P(2).isdead);
-		Assert.Equal((1, 1, 0f), (P(2).Deaths, P(1).Kills, P(2).SetHealthpct()));
+		Assert.Equal((1, 1, 0f), (P(2).Deaths, P(1).Kills, P(2).GetHealthPct()));
 		Run("Fire1");
-		Assert.Equal(0.75f, P(3).SetHealthpct());
+		Assert.Equal(0.75f, P(3).GetHealthPct());
 	}
 
 	[Fact]
