@@ -15,7 +15,7 @@ public class WeaponManager : NetworkBehaviour {
 
 	[SerializeField]
 	private PlayerWeapon[] equipableWeapons;
-	private int i = 1;
+	private int nextWeaponIndex = 1;
 
 	public bool isReloading = false;
 	void Start ()
@@ -30,7 +30,7 @@ public class WeaponManager : NetworkBehaviour {
 		if(player.Kills >= previouskills+3 || (isLocalPlayer && Input.GetKeyDown(KeyCode.M))){	
 			foreach(Transform child in WeaponHolder){
 				if(child!=null){
-					if(child.name == equipableWeapons[i].weaponname){
+					if(child.name == equipableWeapons[nextWeaponIndex].weaponname){
 						child.gameObject.SetActive(true);	//to enable the next weapon
 
 					}else{
@@ -40,9 +40,9 @@ public class WeaponManager : NetworkBehaviour {
 			}	
 			weaponchanged = true;
 			Debug.Log("Changing Weapon");
-			EquipWeapon(equipableWeapons[i]);	//to play the next weapon
-			i++;
-			i = Mathf.Clamp(i , 0 , 4);	//maintain the weapon range
+			EquipWeapon(equipableWeapons[nextWeaponIndex]);	//to play the next weapon
+			nextWeaponIndex++;
+			nextWeaponIndex = Mathf.Clamp(nextWeaponIndex , 0 , 4);	//maintain the weapon range
 			previouskills = player.Kills;
 			Reload(false);	//for making the newer weapon reload
 		}
