@@ -1,4 +1,4 @@
-// The jobs of ../shared/JOBS.md, played as typed input through the scene that the example builds.
+// The game's features, played as typed input through the scene that the example builds.
 using System;
 using System.IO;
 using UnityEngine;
@@ -6,9 +6,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class Jobs
+public class GameTests
 {
-	public Jobs()
+	public GameTests()
 	{
 		Host.Start();
 		Run("", "");
