@@ -99,7 +99,6 @@ public class WeaponManager : NetworkBehaviour {
 		{
 			yield return new WaitForSeconds(0f);
 			isstart = false;
-			weaponchanged = false;
 		}
 		else
 		{
