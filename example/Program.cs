@@ -94,7 +94,7 @@ public static class Host
 			"HealthbarChanges", Child(ui, "Health").AddComponent<RectTransform>(), "Ammotext", Child(ui, "Ammo").AddComponent<Text>(),
 			"pauseMenu", pauseMenu, "scopedUI", Child(ui, "Scope", false), "scoreboard", scoreboard);
 
-		PlayerWeapon[] Weapons() => new[] { ("Pistol", 25, 0f, 10, 1f), ("Rifle", 10, 10f, 30, 2f), ("L96_Sniper_Rifle", 100, 0f, 5, 3f), ("Shotgun", 50, 0f, 6, 2f), ("SMG", 8, 15f, 40, 1.5f) }
+		var weapons = new[] { ("Pistol", 25, 0f, 10, 1f), ("Rifle", 10, 10f, 30, 2f), ("L96_Sniper_Rifle", 100, 0f, 5, 3f), ("Shotgun", 50, 0f, 6, 2f), ("SMG", 8, 15f, 40, 1.5f) }
 			.Select(w =>
 			{
 				GameObject graphics = Child(prefabs, w.Item1);
@@ -102,8 +102,10 @@ public static class Host
 				parts.MuzzleFlash = Child(graphics, "MuzzleFlash").AddComponent<ParticleSystem>();
 				parts.HitEffectPrefab = hitEffect;
 				if (w.Item1 == "L96_Sniper_Rifle") graphics.AddComponent<Animator>();
-				return new PlayerWeapon { weaponname = w.Item1, damage = w.Item2, fireRate = w.Item3, max_Bullets = w.Item4, current_Bullets = w.Item4, reloadTime = w.Item5, weaponGraphics = graphics };
+				return (w, graphics);
 			}).ToArray();
+		PlayerWeapon[] Weapons() => weapons.Select(x => new PlayerWeapon { weaponname = x.w.Item1, damage = x.w.Item2, fireRate = x.w.Item3,
+			max_Bullets = x.w.Item4, current_Bullets = x.w.Item4, reloadTime = x.w.Item5, weaponGraphics = x.graphics }).ToArray();
 
 		for (int i = 1; i <= 4; i++) // each from the one player prefab; Player1 is this host's, the others in a line in front of its camera
 		{
